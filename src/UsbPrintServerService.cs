@@ -21,8 +21,8 @@ namespace UsbPrintServerService
 
         protected override void OnStart(string[] args)
         {
-            // Failures while loading settings or starting the server are swallowed, so the service
-            // still reports started even if nothing is serving.
+            // Failures while loading settings or starting the server are passed on, so the start
+            // fails and the host reports why.
             try
             {
                 var settings = LoadSettings();
@@ -30,6 +30,7 @@ namespace UsbPrintServerService
             }
             catch (Exception)
             {
+                throw;
             }
         }
 

@@ -35,7 +35,13 @@ namespace UsbPrinter
                     using (var client = listener.AcceptTcpClient())
                     using (var printer = new FileStream(printerPath, FileMode.Append, FileAccess.Write))
                     {
-                        client.GetStream().CopyTo(printer);
+                        try
+                        {
+                            client.GetStream().CopyTo(printer);
+                        }
+                        catch (IOException)
+                        {
+                        }
                     }
                 }
             }
