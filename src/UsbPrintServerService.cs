@@ -23,15 +23,8 @@ namespace UsbPrintServerService
         {
             // Failures while loading settings or starting the server are passed on, so the start
             // fails and the host reports why.
-            try
-            {
-                var settings = LoadSettings();
-                _printServer.RunServer(settings);
-            }
-            catch (Exception)
-            {
-                throw;
-            }
+            var settings = LoadSettings();
+            _printServer.RunServer(settings);
         }
 
         protected override void OnStop()
